@@ -22,6 +22,9 @@ namespace Exam.Data
         /// collection by this class.
         /// </summary>
         public Nullable<int> QuestionsCount { get; set; }
+        public Nullable<Guid> OwnerId { get; set; }
+
+        public virtual Teacher Owner { get; set; }
 
         public virtual ICollection<Question> Questions { get; set; }
         public virtual ICollection<StudentsTestResult> StudentsTestResults { get; set; }

@@ -15,12 +15,11 @@ namespace Exam.Service.Default.Framework
                 return DataService.DataContext(new DataService.ExamDataAccess<List<StudentTestRuns>>(ctx =>
                     {
                         var result = (from studentsTestRun in ctx.StudentsTestResults
-                                      let test = ctx.Tests.FirstOrDefault(t => t.Id == studentsTestRun.TestId)
                                       where studentsTestRun.StudentId == studentKey
                                       select new StudentTestRuns
                                       {
                                           Score = studentsTestRun.Score.HasValue ? studentsTestRun.Score.Value : 2,
-                                          TestName = test.Name
+                                          TestName = studentsTestRun.Test.Name
                                       }).ToList<StudentTestRuns>();
                         return result;
                     }));
@@ -39,7 +38,7 @@ namespace Exam.Service.Default.Framework
                 if (test != null)
                 {
                     int correct = 0;
-                    var questions = test.Questions.ToList<Question>();
+                    var questions = test.Questions.ToList<Data.Question>();
                     int totalAnswers = questions.Count;
                     var dictionary = answers.ToDictionary(t => t.QuestionKey, t => t.AnswersKeys);
 

@@ -15,12 +15,12 @@ namespace Exam.Service.Default.Repositories
             return DataContext(new ExamDataAccess<List<Question>>(ctx =>
             {
                 var list = from q in ctx.Questions.AsEnumerable()
-                           where q.Test.Id == testKey && (q.Test.PassKey == testPasskey || q.Test.Owner.Id == Guid.Empty)
+                           where q.Test.Id == testKey && (q.Test.Passkey == testPasskey || q.Test.Owner?.Id == Guid.Empty)
                            orderby q.Created
                            select new Question
                            {
                                Key = q.Id,
-                               QuestionType = q.Type == "s" ? QuestionType.Single : QuestionType.Multiple,
+                               QuestionType = q.Type == "s" ? QuestionType.SingleChoice : QuestionType.MultipleChoice,
                                Text = q.Text,
                                Options = (from o in q.Options
                                           orderby o.Created
@@ -49,7 +49,7 @@ namespace Exam.Service.Default.Repositories
                         return false;
                     }
 
-                    var dbQuestion = ctx.Questions.FirstOrDefault(q => q.Id == question.Key && (q.Test.PassKey == dbTest.PassKey || dbTest.Owner.Id == Guid.Empty));
+                    var dbQuestion = ctx.Questions.FirstOrDefault(q => q.Id == question.Key && (q.Test.Passkey == dbTest.Passkey || dbTest.Owner.Id == Guid.Empty));
                     if (dbQuestion == null)
                     {
                         return false;
@@ -85,10 +85,10 @@ namespace Exam.Service.Default.Repositories
             dbQuestion.Text = question.Text;
             switch (question.QuestionType)
             {
-                case QuestionType.Single:
+                case QuestionType.SingleChoice:
                     dbQuestion.Type = "s";
                     break;
-                case QuestionType.Multiple:
+                case QuestionType.MultipleChoice:
                     dbQuestion.Type = "m";
                     break;
                 default:

@@ -120,7 +120,7 @@ namespace Exam.Service.Default.Repositories
                     foreach (var question in testData.Questions
                         .Where(q => questions.All(e => e.Key != q.Id)).ToList())
                     {
-                        ctx.Entry(question).State = System.Data.EntityState.Deleted;
+                        ctx.Entry(question).State = System.Data.Entity.EntityState.Deleted;
                     }
 
                     foreach (var question in questions)
@@ -155,7 +155,7 @@ namespace Exam.Service.Default.Repositories
 
                     if (test != null && _questionRepository.DeleteTestQuestins(key))
                     {
-                        ctx.Entry(test).State = System.Data.EntityState.Deleted;
+                        ctx.Entry(test).State = System.Data.Entity.EntityState.Deleted;
                         ctx.SaveChanges();
 
                         return true;
