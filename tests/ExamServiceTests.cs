@@ -1,4 +1,5 @@
 using Exam.Service.DataEntities;
+using Exam.Service.Default.Repositories;
 using Exam.Service.Default.Services;
 using System;
 using System.Collections.Generic;
@@ -75,13 +76,19 @@ namespace Exam.Tests
             Assert.Equal(data.Test.Name, saved.Test.Name);
             Assert.Equal(even.Key, Assert.Single(saved.Questions).Key);
             Assert.Equal(new[] { "2", "4" }, saved.Questions[0].Options.Select(o => o.Text).OrderBy(t => t));
+
+            even.Text = "Even numbers below 5";
+            Assert.True(new QuestionRepository().Save(data.Test.Key, even));
+            Assert.Equal(even.Text, _service.GetTestData(data.Test.Key).Questions.Single().Text);
         }
 
         [Fact]
         public void GetTestQuestionsNeedsThePasskey()
         {
             var test = SaveSampleTest();
-            Assert.Equal(2, _service.GetTestQuestions(test.Key, "pk").Count);
+            var questions = _service.GetTestQuestions(test.Key, "pk");
+            Assert.Equal(2, questions.Count);
+            Assert.DoesNotContain(questions.SelectMany(q => q.Options), o => o.Correct);
             Assert.Empty(_service.GetTestQuestions(test.Key, "wrong"));
         }
 

@@ -10,7 +10,7 @@ namespace Exam.Service.Default.Repositories
 {
     public class QuestionRepository
     {
-        public List<Question> Get(Guid testKey, string testPasskey)
+        public List<Question> Get(Guid testKey, string testPasskey, bool withCorrect = false)
         {
             return DataContext(new ExamDataAccess<List<Question>>(ctx =>
             {
@@ -28,7 +28,7 @@ namespace Exam.Service.Default.Repositories
                                           {
                                               Key = o.Id,
                                               Text = o.Text,
-                                              Correct = o.Correct
+                                              Correct = withCorrect && o.Correct
                                           })
                                           .ToList()
                            };
@@ -49,12 +49,13 @@ namespace Exam.Service.Default.Repositories
                         return false;
                     }
 
-                    var dbQuestion = ctx.Questions.FirstOrDefault(q => q.Id == question.Key && (q.Test.Passkey == dbTest.Passkey || dbTest.Owner.Id == Guid.Empty));
+                    var dbQuestion = ctx.Questions.FirstOrDefault(q => q.Id == question.Key && (q.Test.Passkey == dbTest.Passkey || dbTest.OwnerId == Guid.Empty));
                     if (dbQuestion == null)
                     {
                         return false;
                     }
                     Save(question, ctx, dbTest);
+                    ctx.SaveChanges();
                     return true;
                 });
 

@@ -38,7 +38,7 @@ namespace Exam.Service.Default.Services
 
             if (test == null) return null;
 
-            var questions = _questionRepostory.Get(test.Key, test.Passkey);
+            var questions = _questionRepostory.Get(test.Key, test.Passkey, true);
 
             var testData = new TestData
             {
