@@ -109,7 +109,7 @@ namespace Exam.Service.Default.Repositories
          
         }
 
-        public bool DeleteTestQuestins(Guid testKey)
+        public bool DeleteTestQuestions(Guid testKey)
         {
             ExamDataAccess<bool>? dataService = null;
             try

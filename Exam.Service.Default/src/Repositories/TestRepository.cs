@@ -153,7 +153,7 @@ namespace Exam.Service.Default.Repositories
                         ctx.Tests.FirstOrDefault(s => s.Id == key) :
                         null;
 
-                    if (test != null && _questionRepository.DeleteTestQuestins(key))
+                    if (test != null && _questionRepository.DeleteTestQuestions(key))
                     {
                         ctx.Entry(test).State = System.Data.Entity.EntityState.Deleted;
                         ctx.SaveChanges();

@@ -7,14 +7,14 @@ namespace Exam.Service.Default.Services
 {
     public class ExamService :Exam.Service.Services.IExamService
     {
-        private readonly QuestionRepository _questionRepostory;
+        private readonly QuestionRepository _questionRepository;
         private readonly TestRepository _testRepository;
         private readonly StudentRepository _studentRepository;
         private readonly Framework.TestResultManager _testResultManager;
 
         public ExamService()
         {
-            _questionRepostory = new QuestionRepository();
+            _questionRepository = new QuestionRepository();
             _testRepository = new TestRepository();
             _studentRepository = new StudentRepository();
             _testResultManager = new Framework.TestResultManager();
@@ -38,7 +38,7 @@ namespace Exam.Service.Default.Services
 
             if (test == null) return null;
 
-            var questions = _questionRepostory.Get(test.Key, test.Passkey, true);
+            var questions = _questionRepository.Get(test.Key, test.Passkey, true);
 
             var testData = new TestData
             {
@@ -51,7 +51,7 @@ namespace Exam.Service.Default.Services
 
         public List<Question> GetTestQuestions(Guid testKey, string testPasskey)
         {
-            var questions = _questionRepostory.Get(testKey, testPasskey);
+            var questions = _questionRepository.Get(testKey, testPasskey);
 
             return questions;
         }
