@@ -20,7 +20,7 @@ namespace Exam.Service.Default.Framework
                                       {
                                           Score = studentsTestRun.Score.HasValue ? studentsTestRun.Score.Value : 2,
                                           TestName = studentsTestRun.Test.Name
-                                      }).ToList<StudentTestRuns>();
+                                      }).ToList();
                         return result;
                     }));
             }
@@ -38,7 +38,7 @@ namespace Exam.Service.Default.Framework
                 if (test != null)
                 {
                     int correct = 0;
-                    var questions = test.Questions.ToList<Data.Question>();
+                    var questions = test.Questions.ToList();
                     int totalAnswers = questions.Count;
                     var dictionary = answers.ToDictionary(t => t.QuestionKey, t => t.AnswersKeys);
 

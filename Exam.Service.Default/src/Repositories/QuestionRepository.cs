@@ -38,10 +38,9 @@ namespace Exam.Service.Default.Repositories
 
         public bool Save(Guid testKey, Question question)
         {
-            ExamDataAccess<bool>? dataService = null;
             try
             {
-                dataService ??= new ExamDataAccess<bool>(ctx =>
+                var dataService = new ExamDataAccess<bool>(ctx =>
                 {
                     var dbTest = ctx.Tests.FirstOrDefault(t => t.Id == testKey);
                     if (dbTest == null)
@@ -111,10 +110,9 @@ namespace Exam.Service.Default.Repositories
 
         public bool DeleteTestQuestions(Guid testKey)
         {
-            ExamDataAccess<bool>? dataService = null;
             try
             {
-                dataService ??= new ExamDataAccess<bool>(ctx =>
+                var dataService = new ExamDataAccess<bool>(ctx =>
                 {
                     if (testKey != Guid.Empty)
                     {

@@ -35,9 +35,7 @@ namespace Exam.Service.Default.Repositories
         {
             try
             {
-                ExamDataAccess<bool> result = null;
-
-                result = new ExamDataAccess<bool>((ctx) =>
+                var result = new ExamDataAccess<bool>((ctx) =>
                 {
                     var studentData = student.Key != Guid.Empty ?
                         ctx.Students.FirstOrDefault(s => s.Id == student.Key) :
@@ -75,9 +73,7 @@ namespace Exam.Service.Default.Repositories
         {
             try
             {
-                ExamDataAccess<bool> result = null;
-
-                result = new ExamDataAccess<bool>((ctx) =>
+                var result = new ExamDataAccess<bool>((ctx) =>
                 {
                     var student = key != Guid.Empty ?
                         ctx.Students.FirstOrDefault(s => s.Id == key) :

@@ -93,9 +93,7 @@ namespace Exam.Service.Default.Repositories
         {
             try
             {
-                ExamDataAccess<bool> result = null;
-
-                result = new ExamDataAccess<bool>((ctx) =>
+                var result = new ExamDataAccess<bool>((ctx) =>
                 {
                     var testData = test.Key != Guid.Empty ?
                         ctx.Tests.FirstOrDefault(t => t.Id == test.Key) :
@@ -145,9 +143,7 @@ namespace Exam.Service.Default.Repositories
         {
             try
             {
-                ExamDataAccess<bool> result = null;
-
-                result = new ExamDataAccess<bool>((ctx) =>
+                var result = new ExamDataAccess<bool>((ctx) =>
                 {
                     var test = key != Guid.Empty ?
                         ctx.Tests.FirstOrDefault(s => s.Id == key) :
